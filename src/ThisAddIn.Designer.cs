@@ -16,6 +16,13 @@ namespace NorvoLix
         [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
         internal Microsoft.Office.Interop.Outlook.Application Application;
         
+        [System.Diagnostics.DebuggerNonUserCode()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+        public ThisAddIn(Microsoft.Office.Tools.Outlook.Factory factory, System.IServiceProvider serviceProvider) : 
+                base(factory, serviceProvider, "AddIn", "ThisAddIn") {
+            Globals.Factory = factory;
+        }
+        
         #region VSTO generated code
         
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
@@ -137,5 +144,16 @@ namespace NorvoLix
         }
 
         #endregion
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+    internal sealed partial class Globals {
+        
+        private Globals() {
+        }
+        
+        internal static ThisAddIn ThisAddIn { get; set; }
+        
+        internal static Microsoft.Office.Tools.Outlook.Factory Factory { get; set; }
     }
 }

@@ -596,6 +596,51 @@ namespace NorvoLix
             Shutdown += ThisAddInShutdown;
         }
 
+        /// <summary>
+        /// The wrapper lists exist before any window event is hooked. The explorer that is already
+        /// open when the add-in starts gets its wrapper here, as NewExplorer is not raised for it.
+        /// </summary>
+        private void InitEvteniaAddIn()
+        {
+            MMyInspectors = new List<OutlookInspector>();
+            MMyExplorers = new List<OutlookExplorer>();
+
+            EvteniaConfig.VerifySettings();
+            EvteniaConfig.SetResilencyKey();
+            EvteniaConfig.GetOfficeLanguage(out mMyVersion);
+            PluginStrings.Culture = new System.Globalization.CultureInfo(EvteniaConfig.AddinLanguage);
+
+            _mExplorers = Application.Explorers;
+            _mExplorers.NewExplorer += ExplorersNewExplorer;
+            if (HasActiveExplorer)
+            {
+                ExplorersNewExplorer(Application.ActiveExplorer());
+            }
+
+            _mInspectors = Application.Inspectors;
+            _mInspectors.NewInspector += InspectorsNewInspector;
+
+            Application.OptionsPagesAdd += ApplicationOptionsPagesAdd;
+            Application.ItemContextMenuDisplay += ApplicationItemContextMenuDisplay;
+            Application.ContextMenuClose += ApplicationContextMenuClose;
+        }
+
+        private void ThisAddInShutdown(object sender, System.EventArgs e)
+        {
+            EvteniaLog.Info("Stop NorvoLix");
+            if (_mExplorers != null)
+            {
+                _mExplorers.NewExplorer -= ExplorersNewExplorer;
+            }
+            if (_mInspectors != null)
+            {
+                _mInspectors.NewInspector -= InspectorsNewInspector;
+            }
+            Application.OptionsPagesAdd -= ApplicationOptionsPagesAdd;
+            Application.ItemContextMenuDisplay -= ApplicationItemContextMenuDisplay;
+            Application.ContextMenuClose -= ApplicationContextMenuClose;
+        }
+
         internal static Microsoft.Office.Core.IRibbonUI MRibbonUi;
         private Microsoft.Office.Core.CommandBarButton _mContextMenuButton;
         private Microsoft.Office.Interop.Outlook.Explorers _mExplorers;

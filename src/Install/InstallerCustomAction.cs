@@ -492,7 +492,7 @@ namespace NorvoLix.Install
         {
             // Only Outlook12 gets local-machine VSTO enabled. Other versions leave the Office key
             // untouched.
-            if (version == OutlookVersion.Outlook12)
+            if (version == OutlookVersion.Outlook2007)
             {
                 RegistryKey Key = null;
                 /**
