@@ -45,14 +45,11 @@ namespace NorvoLix
             Close?.Invoke(this, EventArgs.Empty);
         }
 
-        public class InvalidateEventArgs : EventArgs
+        public class InvalidateEventArgs : OutlookExplorer.InvalidateEventArgs
         {
-            public InvalidateEventArgs(string controlId)
+            public InvalidateEventArgs(string controlId) : base(controlId)
             {
-                ControlId = controlId;
             }
-
-            public string ControlId { get; private set; }
         }
     }
 }

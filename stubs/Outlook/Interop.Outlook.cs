@@ -12,7 +12,7 @@ namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlItemType { olMailItem = 0, olAppointmentItem = 1 }
 
-    public enum OlSensitivity { olNormal = 0, olPersonal = 1, olPrivate = 2, olConfidential = 3 }
+    public enum OlSensitivity { olNormal = 0, olConfidential = 3 }
 
     public enum OlDefaultFolders
     {
@@ -20,9 +20,9 @@ namespace Microsoft.Office.Interop.Outlook
         olFolderCalendar = 9, olFolderDrafts = 16, olFolderJunk = 23
     }
 
-    public enum OlInspectorClose { olSave = 0, olDiscard = 1, olPromptForSave = 2 }
+    public enum OlInspectorClose { olDiscard = 1 }
 
-    public enum OlAttachmentType { olByValue = 1, olByReference = 4, olEmbeddeditem = 5, olOLE = 6 }
+    public enum OlAttachmentType { olOLE = 6 }
 
     public enum OlContextMenu { olItemContextMenu = 0 }
 
@@ -41,7 +41,7 @@ namespace Microsoft.Office.Interop.Outlook
     {
         public Application()
         {
-            Session = new NameSpace(this);
+            Session = new NameSpace();
             Explorers = new Explorers();
             Inspectors = new Inspectors();
         }
@@ -80,9 +80,8 @@ namespace Microsoft.Office.Interop.Outlook
         internal readonly List<MAPIFolder> Folders = new List<MAPIFolder>();
         private readonly Dictionary<OlDefaultFolders, MAPIFolder> defaults = new Dictionary<OlDefaultFolders, MAPIFolder>();
 
-        internal NameSpace(Application application)
+        internal NameSpace()
         {
-            Application = application;
             AddDefault(OlDefaultFolders.olFolderInbox, "Inbox");
             AddDefault(OlDefaultFolders.olFolderDrafts, "Drafts");
             AddDefault(OlDefaultFolders.olFolderSentMail, "Sent Items");
@@ -91,8 +90,6 @@ namespace Microsoft.Office.Interop.Outlook
             AddDefault(OlDefaultFolders.olFolderOutbox, "Outbox");
             AddDefault(OlDefaultFolders.olFolderCalendar, "Calendar").DefaultItemType = OlItemType.olAppointmentItem;
         }
-
-        public Application Application { get; }
 
         private MAPIFolder AddDefault(OlDefaultFolders kind, string name)
         {
@@ -226,7 +223,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public object Move(MAPIFolder DestFldr)
         {
-            _ = DestFldr.Name;
+            _ = DestFldr.Name; // a deleted folder refuses the item
             Place(DestFldr);
             return this;
         }
@@ -263,8 +260,6 @@ namespace Microsoft.Office.Interop.Outlook
     public class Attachments
     {
         internal readonly List<Attachment> List = new List<Attachment>();
-
-        public int Count => List.Count;
 
         public Attachment Add(object Source, object Type, object Position, object DisplayName)
         {
@@ -393,8 +388,6 @@ namespace Microsoft.Office.Interop.Outlook
     public class PropertyPages
     {
         internal readonly List<KeyValuePair<string, object>> Pages = new List<KeyValuePair<string, object>>();
-
-        public int Count => Pages.Count;
 
         public void Add(object Page, string Title) => Pages.Add(new KeyValuePair<string, object>(Title, Page));
     }

@@ -35,8 +35,6 @@ namespace Microsoft.Office.Core
     {
         internal readonly List<CommandBarControl> List = new List<CommandBarControl>();
 
-        public int Count => List.Count;
-
         /// <summary>Adds a button; Temporary controls are dropped when the menu closes, as these all are.</summary>
         public CommandBarControl Add(object Type, object Id, object Parameter, object Before, object Temporary)
         {
