@@ -47,10 +47,12 @@ namespace NorvoLix.Tests
 
             SetMachine("SpamEmailAddressConfigurable", 2);
             SetMachine("EncryptionConfigurable", 3);
-            SetMachine("UserPrefConfigurable", 2);
 
             Assert.Equal("is-spam@reports.example", EvteniaConfig.SpamEmailAddress);
             Assert.Equal("X-Evtenia-Encrypt: yes", EvteniaConfig.InternetHeader);
+            Assert.True(EvteniaConfig.SaveSpamReport);
+
+            SetMachine("UserPrefConfigurable", 2);
             Assert.False(EvteniaConfig.SaveSpamReport);
         }
 
