@@ -102,13 +102,14 @@ namespace OutlookHost
 
         void IRibbonUI.InvalidateControl(string ControlID)
         {
-            var control = Controls(ActiveRibbon).FirstOrDefault(c => (string)c.Attribute("id") == ControlID);
+            var control = ActiveControl(ControlID);
             Console.WriteLine(control == null ? ControlID + " invalidated" : Describe(control, ActiveWindow));
         }
 
         private Inspector ActiveInspector => Application.ActiveInspector();
         private object ActiveWindow => (object)ActiveInspector ?? explorer;
         private string ActiveRibbon => ActiveInspector != null ? inspectorRibbon[ActiveInspector] : ExplorerRibbon;
+        private XElement ActiveControl(string id) => Controls(ActiveRibbon).FirstOrDefault(c => (string)c.Attribute("id") == id);
         private MailItem ActiveItem => (ActiveInspector?.CurrentItem ?? explorer.ActiveInlineResponse ?? (explorer.Selection.Count > 0 ? explorer.Selection[1] : null)) as MailItem;
         private MAPIFolder Folder(string name) => Application.Session.Folders.FirstOrDefault(f => !f.Deleted && f.Name.Equals(name, StringComparison.OrdinalIgnoreCase))
             ?? throw new ArgumentException("no folder " + name);
@@ -183,7 +184,9 @@ namespace OutlookHost
         private void Open(object item, string ribbonId)
         {
             LoadCustomUI(ribbonId);
-            inspectorRibbon[Application.Inspectors.Add(item)] = ribbonId;
+            var inspector = Application.Inspectors.Add(item);
+            inspectorRibbon[inspector] = ribbonId;
+            ((InspectorEvents_10_Event)inspector).Close += () => inspectorRibbon.Remove(inspector);
             Console.WriteLine("opened " + ribbonId.Substring("Microsoft.Outlook.".Length) + " window");
         }
 
@@ -199,9 +202,7 @@ namespace OutlookHost
         {
             if (ActiveInspector != null)
             {
-                var inspector = ActiveInspector;
-                inspectorRibbon.Remove(inspector);
-                inspector.Close(OlInspectorClose.olDiscard);
+                ActiveInspector.Close(OlInspectorClose.olDiscard);
                 Console.WriteLine("window closed");
                 return true;
             }
@@ -235,8 +236,7 @@ namespace OutlookHost
 
         private void Click(string id)
         {
-            var control = Controls(ActiveRibbon).FirstOrDefault(c => (string)c.Attribute("id") == id) ?? throw new ArgumentException("no control " + id);
-            Act(control, ActiveWindow);
+            Act(ActiveControl(id) ?? throw new ArgumentException("no control " + id), ActiveWindow);
         }
 
         /// <summary>Right-click on the selection, or a click on one entry of the menu it shows.</summary>
