@@ -394,7 +394,7 @@ namespace NorvoLix
                             officeSubInfo = Registry.LocalMachine.OpenSubKey(RefOffice2016Click2RunLanguage);
                             if (officeSubInfo != null)
                             {
-                                langKeyLocation = @"Software\Microsoft\Office\16.0\Common\InstallRoot\Virtual" + "Virtual" + @"Outlook";
+                                langKeyLocation = @"Software\Microsoft\Office\16.0\Common\InstallRoot\Virtual" + @"\Virtual" + @"Outlook";
                                 version = OutlookVersion.Outlook2016Click2Run;
                             }
                             else
@@ -403,7 +403,7 @@ namespace NorvoLix
                                 officeSubInfo = Registry.LocalMachine.OpenSubKey(RefOffice2013Click2RunLanguage);
                                 if (officeSubInfo != null)
                                 {
-                                    langKeyLocation = @"Software\Microsoft\Office\15.0\Common\InstallRoot\Virtual" + "Virtual" + @"Outlook";
+                                    langKeyLocation = @"Software\Microsoft\Office\15.0\Common\InstallRoot\Virtual" + @"\Virtual" + @"Outlook";
                                     version = OutlookVersion.Outlook2013Click2Run;
                                 }
                                 else
@@ -412,11 +412,13 @@ namespace NorvoLix
                                     officeSubInfo = Registry.LocalMachine.OpenSubKey(RefOffice2010Click2RunLanguage);
                                     if (officeSubInfo != null)
                                     {
-                                        langKeyLocation = @"Software\Microsoft\Office\14.0\Common\InstallRoot\Virtual" + "Virtual" + @"Outlook";
+                                        langKeyLocation = @"Software\Microsoft\Office\14.0\Common\InstallRoot\Virtual" + @"\Virtual" + @"Outlook";
                                         version = OutlookVersion.Outlook2010Click2Run;
                                     }
                                     else
                                     {
+                                        officeInfo.Close();
+                                        officeInfo64.Close();
                                         return 0;
                                     }
                                 }
@@ -425,6 +427,10 @@ namespace NorvoLix
                     }
                 }
             }
+
+            officeSubInfo.Close();
+            officeInfo.Close();
+            officeInfo64.Close();
 
             // Overwrite the LCID with the Debug version if defined in the Evtenia Debug Regkey
             if (EvteniaLog.DebugMode)
@@ -448,7 +454,7 @@ namespace NorvoLix
             // than an LCID. A name that cannot be read or is unknown leaves 1033.
             if (version == OutlookVersion.Outlook2010Click2Run || version == OutlookVersion.Outlook2013Click2Run)
             {
-                object clicToRunUiCult = Registry.CurrentUser.GetValue(langKeyLocation);
+                object clicToRunUiCult = Registry.GetValue(@"HKEY_CURRENT_USER\" + langKeyLocation, "UILanguage", null);
                 string clicToRunUiCultStr = "en-us";
                 try
                 {
@@ -970,9 +976,8 @@ namespace NorvoLix
                             return val;
                         }
 
-                        // The language value is checked with the header rule, so it must contain a
-                        // ':' with non-blank parts on both sides to be accepted.
-                        if (name.ToUpperInvariant().Contains("LANGUAGE") && IsValidHeader(val))
+                        // Any non-blank language value, such as "fr-fr", is accepted.
+                        if (name.ToUpperInvariant().Contains("LANGUAGE") && !string.IsNullOrWhiteSpace(val))
                         {
                             return val;
                         }
@@ -1002,7 +1007,7 @@ namespace NorvoLix
                         return val;
                     }
 
-                    if (name.ToUpperInvariant().Contains("LANGUAGE") && IsValidHeader(val))
+                    if (name.ToUpperInvariant().Contains("LANGUAGE") && !string.IsNullOrWhiteSpace(val))
                     {
                         return val;
                     }

@@ -121,10 +121,10 @@ namespace NorvoLix
 
                 // changing langauge triggered from options tab
                 object selectedLanguage = LanguageListBox.SelectedItem;
-                string addinlanguage = selectedLanguage.ToString();
+                string addinlanguage = Convert.ToString(selectedLanguage, CultureInfo.CurrentCulture);
                 // These display names must match the LanguageListBox item strings from the
-                // resources and the mapping in Load. A name not listed here falls to default and
-                // leaves AddinLanguage unchanged.
+                // resources and the mapping in Load. A name not listed here, or no selection, falls
+                // to default and leaves AddinLanguage unchanged.
                 switch (addinlanguage)
                 {
                     case "English":
@@ -330,7 +330,7 @@ namespace NorvoLix
 
         private void tbAddInetHeader_TextChanged(object sender, EventArgs e)
         {
-            if (tbAddInetHeader.Text != EvteniaConfig.DefaultInternetHeader)
+            if (tbAddInetHeader.Text != EvteniaConfig.InternetHeader)
                 Dirty = true;
             // Apply checks this error text before saving the header.
             errorProvider1.SetError(tbAddInetHeader, !EvteniaConfig.IsValidHeader(tbAddInetHeader.Text) ? PluginStrings.Options_InvalidInternetHeader : "");

@@ -130,7 +130,7 @@ namespace NorvoLix {
         /// <summary>
         /// Decides the toggle state from the same item lookup as EncryptButtonAction. Either a
         /// Confidential sensitivity or a matching header value counts as pressed, and a header
-        /// lookup that throws counts as not pressed.
+        /// lookup that throws counts as no header match.
         /// </summary>
         public bool EncryptButtonGetPressed(Microsoft.Office.Core.IRibbonControl control) {
             bool isEncryptSet = false;
@@ -178,7 +178,6 @@ namespace NorvoLix {
                         }
                     }
                     catch (System.Runtime.InteropServices.COMException exc) {
-                        isEncryptSet = false;
                         EvteniaLog.Info(exc.Message);
                     }
                 }

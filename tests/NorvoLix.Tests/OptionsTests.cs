@@ -50,6 +50,21 @@ namespace NorvoLix.Tests
         }
 
         [Fact]
+        public void AnUnlistedLanguageStaysWhenOtherChangesAreApplied()
+        {
+            SetUser("Language", "nl-nl");
+            Run("options", page =>
+            {
+                Find<CheckBox>(page, "cbShowAck").Checked = false;
+                Press(page, "Apply");
+                Assert.False(Find<EvteniaOptionsTab>(page).Dirty);
+                Press(page, "Cancel");
+            });
+            Assert.Equal(0, User("ShowAcknowledgement"));
+            Assert.Equal("nl-nl", User("Language"));
+        }
+
+        [Fact]
         public void ResetToDefaultBringsBackTheMachineValues()
         {
             SetUser("SpamEmailAddress", "me@example.org");

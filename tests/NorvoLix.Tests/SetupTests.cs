@@ -39,6 +39,24 @@ namespace NorvoLix.Tests
         }
 
         [Fact]
+        public void SetupStoresTheClickToRunUiLanguage()
+        {
+            const string Office = @"Software\Microsoft\Office\";
+            Registry.LocalMachine.DeleteSubKeyTree(Office + @"16.0\Outlook");
+            foreach (var (version, uiLanguage, stored) in new[] { ("15.0", (object)"de-DE", "de-DE"), ("16.0", 1040, "it-IT") })
+            {
+                Registry.LocalMachine.CreateSubKey(Office + version + @"\Common\InstallRoot\Virtual").Close();
+                using (var key = Registry.CurrentUser.CreateSubKey(Office + version + @"\Common\InstallRoot\Virtual\VirtualOutlook"))
+                    key.SetValue("UILanguage", uiLanguage);
+                Setup("/INSTALLSTATUS=NOTREMOVE", "/TARGETDIR=" + TargetDir, "/ProductName=NorvoLix");
+
+                Assert.Equal(stored, Machine("Language"));
+            }
+            Registry.LocalMachine.DeleteSubKeyTree(Office + @"15.0");
+            Registry.LocalMachine.DeleteSubKeyTree(Office + @"16.0\Common");
+        }
+
+        [Fact]
         public void UninstallRemovesTheKeysAndTheLeftOverFiles()
         {
             foreach (var name in new[] { "NorvoLix.dll", "setup.tmp", "NorvoLix.installstate" })

@@ -63,6 +63,7 @@ namespace NorvoLix.Tests
 
             Assert.Contains("label=Es spam", Run("ribbon"));
             Assert.Equal("es-ES", User("Language"));
+            Assert.Equal("es-ES", EvteniaConfig.DefaultLanguage);
         }
 
         [Fact]
