@@ -304,6 +304,7 @@ namespace NorvoLix
                 }
                 parentKey.Close();
             }
+            appKey.Close();
             return 1;
         }
 

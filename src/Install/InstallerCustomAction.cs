@@ -220,6 +220,7 @@ namespace NorvoLix.Install
             // Get Registry Bitness from Office 16.0 Outlook in the 64-bit view
             if (Key == null || bitness == null)
             {
+                Key?.Close();
                 // This probe reads the 16.0 key through the 64-bit view, which a 32-bit setup
                 // process cannot see through Registry.LocalMachine.
                 Key = localKey.OpenSubKey("SOFTWARE\\Microsoft\\Office\\16.0\\Outlook");
@@ -232,6 +233,7 @@ namespace NorvoLix.Install
             // Get Registry Bitness from Office 15.0 Outlook
             if (Key == null || bitness == null)
             {
+                Key?.Close();
                 Key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Office\\15.0\\Outlook");
                 if (Key != null)
                 {
@@ -242,6 +244,7 @@ namespace NorvoLix.Install
             // Get Registry Bitness from Office 14.0 Outlook if still not found
             if (Key == null || bitness == null)
             {
+                Key?.Close();
                 Key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Office\\14.0\\Outlook");
                 if (Key != null)
                 {
@@ -252,12 +255,15 @@ namespace NorvoLix.Install
             // Get Registry Bitness from Office 12.0 Outlook
             if (Key == null || bitness == null)
             {
+                Key?.Close();
                 Key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Office\\12.0\\Outlook");
                 if (Key != null)
                 {
                     bitness = Key.GetValue("Bitness") as string;
                 }
             }
+
+            localKey.Close();
 
             // If we found the bitness value
             if (bitness != null && bitness.Equals("x64", StringComparison.InvariantCultureIgnoreCase))
@@ -313,7 +319,7 @@ namespace NorvoLix.Install
                 /// as well. (Possibly this might happen in cases where the machine does hot have a self healing registry?)
                 /// Outlook checks for self-healing registry in HKCU, addin is loaded, then checks again in HKLM. If it's still not able to find it in HKLM
                 /// the addin will not be loaded, even though it is in place.
-                Registry.CurrentUser.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings");
+                Registry.CurrentUser.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings")?.Close();
                 ///  ***End of WORKAROUND***
 
                 //Installing 64bit registry Keys
@@ -323,7 +329,7 @@ namespace NorvoLix.Install
                 Key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
                 if (Key != null)
                 {
-                    Key.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings");
+                    Key.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings")?.Close();
                 }
                 else
                 {
@@ -343,7 +349,9 @@ namespace NorvoLix.Install
                     throw new UnauthorizedAccessException("Error accessing the 64bit registry.");
                 }
                 //Create new registry key with Productname
-                Key = Key.CreateSubKey("Software\\Microsoft\\Office\\Outlook\\Addins\\" + productName + ".Addin");
+                RegistryKey baseKey = Key;
+                Key = baseKey.CreateSubKey("Software\\Microsoft\\Office\\Outlook\\Addins\\" + productName + ".Addin");
+                baseKey.Close();
                 if (Key == null)
                 {
                     throw new UnauthorizedAccessException("Error accessing the 64bit registry.");
@@ -356,11 +364,11 @@ namespace NorvoLix.Install
                 /// as well. (Possibly this might happen in cases where the machine does hot have a self healing registry?)
                 /// Outlook checks for self-healing registry in HKCU, addin is loaded, then checks again in HKLM. If it's still not able to find it in HKLM
                 /// the addin will not be loaded, even though it is in place.
-                Registry.CurrentUser.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings");
+                Registry.CurrentUser.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings")?.Close();
                 ///  ***End of WORKAROUND***
 
                 //Installing normal registry Keys
-                Registry.LocalMachine.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings");
+                Registry.LocalMachine.CreateSubKey("Software\\Evtenia\\NorvoLix\\Settings")?.Close();
 
                 // Set the Debug flag to 0
                 Key = Registry.LocalMachine.OpenSubKey("Software\\Evtenia\\NorvoLix", true);
@@ -368,6 +376,7 @@ namespace NorvoLix.Install
                 {
                     Key.SetValue("debug", 0, RegistryValueKind.DWord);
                     Key.SetValue("ConfigVersion", 2, RegistryValueKind.DWord);
+                    Key.Close();
                 }
                 else
                 {
@@ -388,13 +397,15 @@ namespace NorvoLix.Install
             // A LoadBehavior of 3 makes Outlook load the add-in at startup.
             Key.SetValue("LoadBehavior", 3, RegistryValueKind.DWord);
             Key.SetValue("Manifest", "file:///" + dirTarget.Trim()  + "NorvoLix.vsto|vstolocal", RegistryValueKind.String);
+            Key.Close();
 
-            // Key now points to the Addins key. It is reassigned here to the Settings key in the
-            // same view that was chosen above.
+            // Key, the Addins key now closed, is reassigned here to the Settings key in the same
+            // view that was chosen above.
             if (isOutlook64bit())
             {
-                Key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-                Key = Key.OpenSubKey("Software\\Evtenia\\NorvoLix\\Settings", true);
+                RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+                Key = baseKey.OpenSubKey("Software\\Evtenia\\NorvoLix\\Settings", true);
+                baseKey.Close();
                 if (Key == null)
                 {
                     throw new UnauthorizedAccessException("Error accessing the 64bit registry.");
@@ -526,8 +537,9 @@ namespace NorvoLix.Install
             // after SetDefaultRegistry.
             if (isOutlook64bit())
             {
-                Key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
-                Key = Key.OpenSubKey("Software\\Evtenia\\NorvoLix\\Settings", true);
+                RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+                Key = baseKey.OpenSubKey("Software\\Evtenia\\NorvoLix\\Settings", true);
+                baseKey.Close();
                 if (Key == null)
                 {
                     throw new UnauthorizedAccessException("Error accessing the 64bit registry.");
@@ -544,51 +556,57 @@ namespace NorvoLix.Install
             // T and EnableType map to the same setting, so T wins over EnableType only when T
             // comes first in the parameter order; if EnableType comes first it is written and then
             // overwritten by T.
-            foreach (string paramKey in context.Parameters.Keys)
+            try
             {
-                string value = context.Parameters[paramKey];
-                // Empty or missing command-line values are skipped, so they never overwrite the
-                // defaults written by SetDefaultRegistry.
-                if (String.IsNullOrEmpty(value))
+                foreach (string paramKey in context.Parameters.Keys)
                 {
-                    continue;
-                }
+                    string value = context.Parameters[paramKey];
+                    // Empty or missing command-line values are skipped, so they never overwrite the
+                    // defaults written by SetDefaultRegistry.
+                    if (String.IsNullOrEmpty(value))
+                    {
+                        continue;
+                    }
 
-                // If T is already set and EnableType is encountered, skip
-                if (enableTypeFound && paramKey.ToUpperInvariant().Equals("ENABLETYPE"))
-                {
-                    continue;
-                }
+                    // If T is already set and EnableType is encountered, skip
+                    if (enableTypeFound && paramKey.ToUpperInvariant().Equals("ENABLETYPE"))
+                    {
+                        continue;
+                    }
 
-                // Since T overrides EnableType, we record if found
-                if (paramKey.ToUpperInvariant().Equals("T"))
-                {
-                    enableTypeFound = true;
-                }
+                    // Since T overrides EnableType, we record if found
+                    if (paramKey.ToUpperInvariant().Equals("T"))
+                    {
+                        enableTypeFound = true;
+                    }
 
-                // Take the command line argument and convert to a registry key
-                string registryKey = EvteniaKeys.ConvertArg(paramKey);
+                    // Take the command line argument and convert to a registry key
+                    string registryKey = EvteniaKeys.ConvertArg(paramKey);
 
-                // check to see if this command line argument is a valid registry key
-                // this will prevent false parameters from adding unintended registry keys
-                if (!EvteniaKeys.VerifyKey(registryKey))
-                {
-                    continue;
-                }
+                    // check to see if this command line argument is a valid registry key
+                    // this will prevent false parameters from adding unintended registry keys
+                    if (!EvteniaKeys.VerifyKey(registryKey))
+                    {
+                        continue;
+                    }
 
-                // Only InternetHeader and SpamEmailAddress are stored as strings; every other
-                // accepted key is written as a DWord, so its value must parse as a number or
-                // SetValue throws.
-                if (registryKey.Equals("InternetHeader", StringComparison.CurrentCultureIgnoreCase) || registryKey.Equals("SpamEmailAddress", StringComparison.CurrentCultureIgnoreCase))
-                {
-                    Key.SetValue(registryKey, value, RegistryValueKind.String);
-                }
-                else
-                {
-                    Key.SetValue(registryKey, value, RegistryValueKind.DWord);
+                    // Only InternetHeader and SpamEmailAddress are stored as strings; every other
+                    // accepted key is written as a DWord, so its value must parse as a number or
+                    // SetValue throws.
+                    if (registryKey.Equals("InternetHeader", StringComparison.CurrentCultureIgnoreCase) || registryKey.Equals("SpamEmailAddress", StringComparison.CurrentCultureIgnoreCase))
+                    {
+                        Key.SetValue(registryKey, value, RegistryValueKind.String);
+                    }
+                    else
+                    {
+                        Key.SetValue(registryKey, value, RegistryValueKind.DWord);
+                    }
                 }
             }
-            Key.Close();
+            finally
+            {
+                Key.Close();
+            }
         }
     }
 }
