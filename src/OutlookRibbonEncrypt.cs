@@ -40,16 +40,16 @@ namespace NorvoLix {
         /// active inline response.
         /// </summary>
         public void EncryptButtonAction(Microsoft.Office.Core.IRibbonControl control, bool isPressed) {
-            Microsoft.Office.Interop.Outlook.Inspector retObjInspector = null;
+            Microsoft.Office.Interop.Outlook.Inspector inspector = null;
             Microsoft.Office.Interop.Outlook.Explorer outlookExplorer = null;
-            Microsoft.Office.Interop.Outlook.MailItem retObjMailItem = null;
+            Microsoft.Office.Interop.Outlook.MailItem mailItem = null;
             try {
                 EvteniaLog.Info("EncryptButton_Action");
                 if ((control.Context is Microsoft.Office.Interop.Outlook.Inspector)) {
-                    retObjInspector = (control.Context as Microsoft.Office.Interop.Outlook.Inspector);
-                    if (((retObjInspector != null) 
-                                && (retObjInspector.CurrentItem is Microsoft.Office.Interop.Outlook.MailItem))) {
-                        retObjMailItem = (retObjInspector.CurrentItem as Microsoft.Office.Interop.Outlook.MailItem);
+                    inspector = (control.Context as Microsoft.Office.Interop.Outlook.Inspector);
+                    if (((inspector != null) 
+                                && (inspector.CurrentItem is Microsoft.Office.Interop.Outlook.MailItem))) {
+                        mailItem = (inspector.CurrentItem as Microsoft.Office.Interop.Outlook.MailItem);
                     }
                 }
                 else {
@@ -59,21 +59,21 @@ namespace NorvoLix {
                         if (((outlookExplorer != null) 
                                     && (outlookExplorer.Selection[1] is Microsoft.Office.Interop.Outlook.MailItem))) {
                             EvteniaLog.Info("SetActiveInlineResponse");
-                            retObjMailItem = (outlookExplorer.ActiveInlineResponse as Microsoft.Office.Interop.Outlook.MailItem);
+                            mailItem = (outlookExplorer.ActiveInlineResponse as Microsoft.Office.Interop.Outlook.MailItem);
                         }
                         else {
                             EvteniaLog.Info("Item not Set");
                         }
                     }
                 }
-                // If no mail item was resolved, retObjMailItem is still null here. The dereference
+                // If no mail item was resolved, mailItem is still null here. The dereference
                 // then throws and ends up in the outer catch.
                 if (EvteniaConfig.SetConfidential) {
                     if (isPressed) {
-                        retObjMailItem.Sensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity.olConfidential;
+                        mailItem.Sensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity.olConfidential;
                     }
                     else {
-                        retObjMailItem.Sensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity.olNormal;
+                        mailItem.Sensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity.olNormal;
                     }
                 }
                 if ((EvteniaConfig.AddInternetHeader == true)) {
@@ -83,34 +83,34 @@ namespace NorvoLix {
                                 && (propValue != null))) {
                         if (isPressed) {
                             EvteniaLog.Info("Encryption Button is pressed. Set property.");
-                            retObjMailItem.PropertyAccessor.SetProperty(propName, propValue);
-                            retObjMailItem.Save();
+                            mailItem.PropertyAccessor.SetProperty(propName, propValue);
+                            mailItem.Save();
                         }
                         else {
                             EvteniaLog.Info("Encryption Button is released. Delete property.");
                             // The header is first overwritten with "no" and then deleted. Unlike
                             // the pressed branch, no Save follows here.
-                            retObjMailItem.PropertyAccessor.SetProperty(propName, "no");
-                            retObjMailItem.PropertyAccessor.DeleteProperty(propName);
+                            mailItem.PropertyAccessor.SetProperty(propName, "no");
+                            mailItem.PropertyAccessor.DeleteProperty(propName);
                         }
                         EvteniaLog.Info(string.Format(System.Globalization.CultureInfo.CurrentCulture, "Name: {0}, Value: {1}", propName, propValue));
                     }
                 }
             }
-            catch (System.Exception exc2) {
-                EvteniaLog.Info(exc2.Message);
+            catch (System.Exception exc) {
+                EvteniaLog.Info(exc.Message);
             }
             finally {
                 // Releasing these releases the runtime callable wrappers straight away, so the
                 // objects are not kept alive until garbage collection. Each wrapper is nulled
                 // after release so it cannot be used again.
-                if ((retObjMailItem != null)) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(retObjMailItem);
-                    retObjMailItem = null;
+                if ((mailItem != null)) {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mailItem);
+                    mailItem = null;
                 }
-                if ((retObjInspector != null)) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(retObjInspector);
-                    retObjInspector = null;
+                if ((inspector != null)) {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(inspector);
+                    inspector = null;
                 }
                 if ((outlookExplorer != null)) {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookExplorer);
@@ -134,16 +134,16 @@ namespace NorvoLix {
         /// </summary>
         public bool EncryptButtonGetPressed(Microsoft.Office.Core.IRibbonControl control) {
             bool isEncryptSet = false;
-            Microsoft.Office.Interop.Outlook.Inspector retObjInspector = null;
+            Microsoft.Office.Interop.Outlook.Inspector inspector = null;
             Microsoft.Office.Interop.Outlook.Explorer outlookExplorer = null;
-            Microsoft.Office.Interop.Outlook.MailItem retObjMailItem = null;
+            Microsoft.Office.Interop.Outlook.MailItem mailItem = null;
             try {
                 EvteniaLog.Info("EncryptButton_GetPressed");
                 if ((control.Context is Microsoft.Office.Interop.Outlook.Inspector)) {
-                    retObjInspector = (control.Context as Microsoft.Office.Interop.Outlook.Inspector);
-                    if (((retObjInspector != null) 
-                                && (retObjInspector.CurrentItem is Microsoft.Office.Interop.Outlook.MailItem))) {
-                        retObjMailItem = (retObjInspector.CurrentItem as Microsoft.Office.Interop.Outlook.MailItem);
+                    inspector = (control.Context as Microsoft.Office.Interop.Outlook.Inspector);
+                    if (((inspector != null) 
+                                && (inspector.CurrentItem is Microsoft.Office.Interop.Outlook.MailItem))) {
+                        mailItem = (inspector.CurrentItem as Microsoft.Office.Interop.Outlook.MailItem);
                     }
                 }
                 else {
@@ -152,7 +152,7 @@ namespace NorvoLix {
                         if (((outlookExplorer != null) 
                                     && (outlookExplorer.Selection[1] is Microsoft.Office.Interop.Outlook.MailItem))) {
                             EvteniaLog.Info("SetActiveInlineResponse");
-                            retObjMailItem = (outlookExplorer.ActiveInlineResponse as Microsoft.Office.Interop.Outlook.MailItem);
+                            mailItem = (outlookExplorer.ActiveInlineResponse as Microsoft.Office.Interop.Outlook.MailItem);
                         }
                         else {
                             EvteniaLog.Info("Item not Set");
@@ -160,7 +160,7 @@ namespace NorvoLix {
                     }
                 }
                 if ((EvteniaConfig.SetConfidential == true)) {
-                    if ((retObjMailItem.Sensitivity == Microsoft.Office.Interop.Outlook.OlSensitivity.olConfidential)) {
+                    if ((mailItem.Sensitivity == Microsoft.Office.Interop.Outlook.OlSensitivity.olConfidential)) {
                         isEncryptSet = true;
                     }
                 }
@@ -171,7 +171,7 @@ namespace NorvoLix {
                     // catch treats a missing header as not set and does not lose the sensitivity
                     // result.
                     try {
-                        string headerValue = (string)retObjMailItem.PropertyAccessor.GetProperty(EvteniaConfig.InternetHeaderNameSafe);
+                        string headerValue = (string)mailItem.PropertyAccessor.GetProperty(EvteniaConfig.InternetHeaderNameSafe);
                         if (((headerValue != null) 
                                     && EvteniaConfig.InternetHeaderValueSafe.Equals(headerValue))) {
                             isEncryptSet = true;
@@ -183,18 +183,18 @@ namespace NorvoLix {
                 }
                 EvteniaLog.Info(string.Format(System.Globalization.CultureInfo.CurrentCulture, "EncryptButton is pressed. ({0})", isEncryptSet));
             }
-            catch (System.Exception exc2) {
-                EvteniaLog.Info(exc2.Message);
+            catch (System.Exception exc) {
+                EvteniaLog.Info(exc.Message);
             }
             finally {
                 // Unlike EncryptButtonAction, outlookExplorer is not released here.
-                if ((retObjMailItem != null)) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(retObjMailItem);
-                    retObjMailItem = null;
+                if ((mailItem != null)) {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(mailItem);
+                    mailItem = null;
                 }
-                if ((retObjInspector != null)) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(retObjInspector);
-                    retObjInspector = null;
+                if ((inspector != null)) {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(inspector);
+                    inspector = null;
                 }
             }
             return isEncryptSet;
@@ -323,8 +323,7 @@ namespace NorvoLix {
                 spamEmailAddress = EvteniaConfig.SpamEmailAddress;
             }
             // RibbonTip_IsSpamButton must contain a {0} placeholder to receive the address.
-            string isSpamTip = string.Format(System.Globalization.CultureInfo.CurrentCulture, PluginStrings.RibbonTip_IsSpamButton, spamEmailAddress);
-            return isSpamTip;
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, PluginStrings.RibbonTip_IsSpamButton, spamEmailAddress);
         }
         
         public string EvteniaOptionsGetLabel(Microsoft.Office.Core.IRibbonControl control) {
