@@ -349,7 +349,7 @@ namespace NorvoLix {
         public void Ribbon_OnLoad(Microsoft.Office.Core.IRibbonUI ribbon) {
             // The ribbon reference is stored so other code can later ask Office to refresh
             // callback values such as the pressed state and visibility.
-            ThisAddIn.MRibbonUi = ribbon;
+            ThisAddIn.RibbonUi = ribbon;
         }
         
         public string EvteniaWidgetsGroupGetLabel(Microsoft.Office.Core.IRibbonControl control) {

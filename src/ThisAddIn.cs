@@ -14,9 +14,9 @@ namespace NorvoLix
         /// only when GetSpamFolder succeeds.
         /// </summary>
         private static bool _defaultSpamFolderErrorDisplayed = false;
-        private static bool _customerSpamFolderErrorDisplayed = false;
-        internal static List<OutlookInspector> MMyInspectors;
-        internal static List<OutlookExplorer> MMyExplorers;
+        private static bool _customSpamFolderErrorDisplayed = false;
+        internal static List<OutlookInspector> InspectorWrappers;
+        internal static List<OutlookExplorer> ExplorerWrappers;
         /// <summary>
         /// Result of GetSpamFolder. FailToGetSpamFolder still comes with the default junk folder.
         /// FailToGetDefault comes with null.
@@ -55,7 +55,7 @@ namespace NorvoLix
                 // Both lookups compare by reference with ==, and they return null for a window
                 // that has no wrapper. The lists must already exist before the first event
                 // arrives.
-                return _mMyRibbon ?? (_mMyRibbon = new OutlookRibbonEncrypt());
+                return _ribbon ?? (_ribbon = new OutlookRibbonEncrypt());
             }
 
             return base.RequestService(serviceGuid);
@@ -64,22 +64,22 @@ namespace NorvoLix
         internal static OutlookInspector FindOutlookInspector(object window)
         {
             EvteniaLog.Info("Find Outlook Inspector");
-            return MMyInspectors.FirstOrDefault(inspector => inspector.Window == window);
+            return InspectorWrappers.FirstOrDefault(inspector => inspector.Window == window);
         }
 
         internal static OutlookExplorer FindOutlookExplorer(object window)
         {
             EvteniaLog.Info("Find Outlook Explorer");
-            return MMyExplorers.FirstOrDefault(explorer => explorer.Window == window);
+            return ExplorerWrappers.FirstOrDefault(explorer => explorer.Window == window);
         }
 
-        internal bool IsCurrentFolderIsJunkFolder()
+        internal bool IsCurrentFolderJunkFolder()
         {
-            SpamFolderResultEnum out_result;
-            var spamFolder = GetSpamFolder(out out_result);
+            SpamFolderResultEnum result;
+            var spamFolder = GetSpamFolder(out result);
             // Only a Success result is compared. While only the default folder is available this
             // returns false, so items are moved even when the user is already viewing that folder.
-            if (out_result == SpamFolderResultEnum.Success && spamFolder != null)
+            if (result == SpamFolderResultEnum.Success && spamFolder != null)
             {
                 try
                 {
@@ -192,7 +192,7 @@ namespace NorvoLix
                 result = SpamFolderResultEnum.Success;
                 // A success re-arms both one-time error dialogs, so a later failure is reported
                 // again.
-                _customerSpamFolderErrorDisplayed = false;
+                _customSpamFolderErrorDisplayed = false;
                 _defaultSpamFolderErrorDisplayed = false;
                 EvteniaLog.Info("Correct spam folder found.");
                 return folder;
@@ -280,12 +280,12 @@ namespace NorvoLix
             }
             else if (type == SpamFolderResultEnum.FailToGetSpamFolder)
             {
-                if (!_customerSpamFolderErrorDisplayed)
+                if (!_customSpamFolderErrorDisplayed)
                 {
                     System.Windows.Forms.MessageBox.Show(string.Format(PluginStrings.Evtenia_SpamFolderRemoved),
                         PluginStrings.Evtenia_AddIn, System.Windows.Forms.MessageBoxButtons.OK,
                         System.Windows.Forms.MessageBoxIcon.Error);
-                    _customerSpamFolderErrorDisplayed = true;
+                    _customSpamFolderErrorDisplayed = true;
                 }
             }
         }
@@ -293,7 +293,7 @@ namespace NorvoLix
         private bool MoveSpamToSpamFolder(MailItem item)
         {
             // If current folder is not junk folder then move it
-            if (IsCurrentFolderIsJunkFolder())
+            if (IsCurrentFolderJunkFolder())
             {
                 // The item stays where it is, and this still counts as success for the caller.
                 EvteniaLog.Info("Skip to move to spam folder because current folder is junk folder.");
@@ -301,10 +301,10 @@ namespace NorvoLix
             }
 
             // We don't have a folder to move to? then delete it anyway
-            var spamfolder = GetSpamFolder(out SpamFolderResultEnum get_spam_folder_result);
-            if (get_spam_folder_result == SpamFolderResultEnum.FailToGetDefault)
+            var spamfolder = GetSpamFolder(out SpamFolderResultEnum result);
+            if (result == SpamFolderResultEnum.FailToGetDefault)
             {
-                DisplayJunkFolderError(get_spam_folder_result);
+                DisplayJunkFolderError(result);
                 EvteniaLog.Info("Fail to get proper spam folder. Delete item.");
                 try
                 {
@@ -318,10 +318,10 @@ namespace NorvoLix
             }
             else
             {
-                if (get_spam_folder_result != SpamFolderResultEnum.Success)
+                if (result != SpamFolderResultEnum.Success)
                 {
                     // If there are an error to display
-                    DisplayJunkFolderError(get_spam_folder_result);
+                    DisplayJunkFolderError(result);
                 }
 
                 // Move to folder
@@ -415,8 +415,7 @@ namespace NorvoLix
         {
             if (EvteniaConfig.ReportingEnabled || EvteniaConfig.EncryptionEnabled)
             {
-                EvteniaOptionsTab evteniaOptionsTab = new EvteniaOptionsTab();
-                pages.Add(evteniaOptionsTab, "Evtenia");
+                pages.Add(new EvteniaOptionsTab(), "Evtenia");
                 EvteniaLog.Info("Evtenia Options Page added on Options window");
             }
 
@@ -438,8 +437,8 @@ namespace NorvoLix
                         var window = FindOutlookExplorer(Application.ActiveExplorer());
                         if (window != null)
                         {
-                            _mContextMenuButton = window.CreateIsSpamCommandBarButton(commandBar);
-                            _mContextMenuButton.Enabled = true;
+                            _contextMenuButton = window.CreateIsSpamCommandBarButton(commandBar);
+                            _contextMenuButton.Enabled = true;
                         }
                         break;
                     }
@@ -458,7 +457,7 @@ namespace NorvoLix
             {
                 // Releases the button reference when the menu closes. A new button is made each
                 // time the menu is shown.
-                _mContextMenuButton = null;
+                _contextMenuButton = null;
             }
             catch (Exception ex)
             {
@@ -479,7 +478,7 @@ namespace NorvoLix
                     var window = new OutlookExplorer(explorer);
                     window.Close += WrappedExplorerClose;
                     window.InvalidateControl += WrappedExplorerInvalidateControl;
-                    MMyExplorers.Add(window);
+                    ExplorerWrappers.Add(window);
                 }
             }
             catch (Exception ex)
@@ -503,12 +502,12 @@ namespace NorvoLix
                         var window = new OutlookInspector(inspector);
                         window.Close += WrappedInspectorClose;
                         window.InvalidateControl += WrappedInspectorInvalidateControl;
-                        MMyInspectors.Add(window);
+                        InspectorWrappers.Add(window);
                     }
-                    if (MRibbonUi != null)
+                    if (RibbonUi != null)
                     {
                         // Makes the ribbon query its controls again for the new window.
-                        MRibbonUi.Invalidate();
+                        RibbonUi.Invalidate();
                         EvteniaLog.Info("Calling Invalidate");
                     }
                 }
@@ -521,10 +520,10 @@ namespace NorvoLix
 
         private static void WrappedInspectorInvalidateControl(object sender, OutlookInspector.InvalidateEventArgs e)
         {
-            if (sender is OutlookInspector && MRibbonUi != null)
+            if (sender is OutlookInspector && RibbonUi != null)
             {
                 EvteniaLog.Info("Calling Invalidate control");
-                MRibbonUi.InvalidateControl(e.ControlId);
+                RibbonUi.InvalidateControl(e.ControlId);
             }
         }
 
@@ -536,7 +535,7 @@ namespace NorvoLix
                 // window.
                 var inspWindow = (OutlookInspector) sender;
                 inspWindow.Close -= WrappedInspectorClose;
-                MMyInspectors.Remove(inspWindow);
+                InspectorWrappers.Remove(inspWindow);
             }
             catch (Exception ex)
             {
@@ -546,10 +545,10 @@ namespace NorvoLix
 
         private static void WrappedExplorerInvalidateControl(object sender, OutlookExplorer.InvalidateEventArgs e)
         {
-            if (sender is OutlookExplorer && MRibbonUi != null)
+            if (sender is OutlookExplorer && RibbonUi != null)
             {
                 EvteniaLog.Info("Calling Invalidate control");
-                MRibbonUi.InvalidateControl(e.ControlId);
+                RibbonUi.InvalidateControl(e.ControlId);
                 #region Get InlineReplay Focused Email
                 try
                 {
@@ -560,7 +559,7 @@ namespace NorvoLix
                     if (outlookExplorer.Window.ActiveInlineResponse != null)
                     {
                         EvteniaLog.Info("Calling Invalidate control for ActiveInlineResponse");
-                        MRibbonUi.InvalidateControl("EncryptButton");
+                        RibbonUi.InvalidateControl("EncryptButton");
                     }
                 }
                 catch (Exception ex)
@@ -578,7 +577,7 @@ namespace NorvoLix
             {
                 var explWindow = (OutlookExplorer) sender;
                 explWindow.Close -= WrappedExplorerClose;
-                MMyExplorers.Remove(explWindow);
+                ExplorerWrappers.Remove(explWindow);
             }
             catch (Exception ex)
             {
@@ -602,23 +601,23 @@ namespace NorvoLix
         /// </summary>
         private void InitEvteniaAddIn()
         {
-            MMyInspectors = new List<OutlookInspector>();
-            MMyExplorers = new List<OutlookExplorer>();
+            InspectorWrappers = new List<OutlookInspector>();
+            ExplorerWrappers = new List<OutlookExplorer>();
 
             EvteniaConfig.VerifySettings();
             EvteniaConfig.SetResilencyKey();
-            EvteniaConfig.GetOfficeLanguage(out mMyVersion);
+            EvteniaConfig.GetOfficeLanguage(out _myVersion);
             PluginStrings.Culture = new System.Globalization.CultureInfo(EvteniaConfig.AddinLanguage);
 
-            _mExplorers = Application.Explorers;
-            _mExplorers.NewExplorer += ExplorersNewExplorer;
+            _explorers = Application.Explorers;
+            _explorers.NewExplorer += ExplorersNewExplorer;
             if (HasActiveExplorer)
             {
                 ExplorersNewExplorer(Application.ActiveExplorer());
             }
 
-            _mInspectors = Application.Inspectors;
-            _mInspectors.NewInspector += InspectorsNewInspector;
+            _inspectors = Application.Inspectors;
+            _inspectors.NewInspector += InspectorsNewInspector;
 
             Application.OptionsPagesAdd += ApplicationOptionsPagesAdd;
             Application.ItemContextMenuDisplay += ApplicationItemContextMenuDisplay;
@@ -628,37 +627,37 @@ namespace NorvoLix
         private void ThisAddInShutdown(object sender, System.EventArgs e)
         {
             EvteniaLog.Info("Stop NorvoLix");
-            if (_mExplorers != null)
+            if (_explorers != null)
             {
-                _mExplorers.NewExplorer -= ExplorersNewExplorer;
+                _explorers.NewExplorer -= ExplorersNewExplorer;
             }
-            if (_mInspectors != null)
+            if (_inspectors != null)
             {
-                _mInspectors.NewInspector -= InspectorsNewInspector;
+                _inspectors.NewInspector -= InspectorsNewInspector;
             }
             Application.OptionsPagesAdd -= ApplicationOptionsPagesAdd;
             Application.ItemContextMenuDisplay -= ApplicationItemContextMenuDisplay;
             Application.ContextMenuClose -= ApplicationContextMenuClose;
         }
 
-        internal static Microsoft.Office.Core.IRibbonUI MRibbonUi;
-        private Microsoft.Office.Core.CommandBarButton _mContextMenuButton;
-        private Microsoft.Office.Interop.Outlook.Explorers _mExplorers;
-        private Microsoft.Office.Interop.Outlook.Inspectors _mInspectors;
-        private Microsoft.Office.Interop.Outlook.MAPIFolder _mMoveToFolderObject;
+        internal static Microsoft.Office.Core.IRibbonUI RibbonUi;
+        private Microsoft.Office.Core.CommandBarButton _contextMenuButton;
+        private Microsoft.Office.Interop.Outlook.Explorers _explorers;
+        private Microsoft.Office.Interop.Outlook.Inspectors _inspectors;
+        private Microsoft.Office.Interop.Outlook.MAPIFolder _moveToFolderObject;
         private string userDomain;
         private MailItem curmailItem;
-        private OutlookRibbonEncrypt _mMyRibbon;
-        private OutlookVersion mMyVersion;
+        private OutlookRibbonEncrypt _ribbon;
+        private OutlookVersion _myVersion;
         public OutlookVersion MyVersion
         {
             get
             {
-                return mMyVersion;
+                return _myVersion;
             }
             set
             {
-                mMyVersion = value;
+                _myVersion = value;
             }
         }
         private bool replyMode;
@@ -683,7 +682,7 @@ namespace NorvoLix
         {
             get
             {
-                if (_mMoveToFolderObject == null)
+                if (_moveToFolderObject == null)
                 {
                     var spamFolderEntryId = EvteniaConfig.SpamFolderEntryId;
                     var spamFolderStoreId = EvteniaConfig.SpamFolderStoreId;
@@ -691,7 +690,7 @@ namespace NorvoLix
                     {
                         if (spamFolderEntryId.Length > 0 && spamFolderStoreId.Length > 0)
                         {
-                            _mMoveToFolderObject =
+                            _moveToFolderObject =
                                 Application.ActiveExplorer().Session.GetFolderFromID(spamFolderEntryId,
                                     spamFolderStoreId);
                         }
@@ -700,18 +699,18 @@ namespace NorvoLix
                             // With no stored IDs, the default junk folder is used and its IDs are
                             // saved. Later calls then take the GetFolderFromID path and report
                             // Success.
-                            _mMoveToFolderObject = DefaultMoveToFolderObject;
-                            if (_mMoveToFolderObject != null)
+                            _moveToFolderObject = DefaultMoveToFolderObject;
+                            if (_moveToFolderObject != null)
                             {
-                                EvteniaConfig.SpamFolderEntryId = _mMoveToFolderObject.EntryID;
-                                EvteniaConfig.SpamFolderStoreId = _mMoveToFolderObject.StoreID;
+                                EvteniaConfig.SpamFolderEntryId = _moveToFolderObject.EntryID;
+                                EvteniaConfig.SpamFolderStoreId = _moveToFolderObject.StoreID;
                             }
                         }
                     }
                     catch (Exception ex)
                     {
                         EvteniaLog.Error(ex.Message);
-                        _mMoveToFolderObject = null;
+                        _moveToFolderObject = null;
                     }
                 }
 
@@ -719,22 +718,22 @@ namespace NorvoLix
                 {
                     // Reading Name checks that the cached COM folder is still reachable. If it
                     // throws, the cache is cleared so the next call resolves the folder again.
-                    var name = _mMoveToFolderObject?.Name;
+                    var name = _moveToFolderObject?.Name;
                 }
                 catch (Exception ex)
                 {
                     EvteniaLog.Error(ex.Message);
-                    _mMoveToFolderObject = null;
+                    _moveToFolderObject = null;
                 }
 
-                return _mMoveToFolderObject;
+                return _moveToFolderObject;
             }
             set
             {
                 // A null assignment is ignored. The cache is updated even if saving the IDs fails.
                 if (value != null)
                 {
-                    _mMoveToFolderObject = value;
+                    _moveToFolderObject = value;
                     try
                     {
                         EvteniaConfig.SpamFolderEntryId = value.EntryID;

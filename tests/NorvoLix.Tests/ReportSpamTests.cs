@@ -67,16 +67,16 @@ namespace NorvoLix.Tests
         public void ReadWindowReportsItsMessageAndClosesAndWrappersFollowTheWindows()
         {
             Run("receive a@example.com Cheap pills\nopen 1");
-            Assert.Single(ThisAddIn.MMyInspectors);
+            Assert.Single(ThisAddIn.InspectorWrappers);
 
             Run("click IsSpamButton", Answer("Yes"));
 
             Assert.Null(Outlook.Application.ActiveInspector());
-            Assert.Empty(ThisAddIn.MMyInspectors);
+            Assert.Empty(ThisAddIn.InspectorWrappers);
             Assert.Equal(new[] { "Cheap pills" }, Subjects(OlDefaultFolders.olFolderJunk));
-            Assert.Single(ThisAddIn.MMyExplorers);
+            Assert.Single(ThisAddIn.ExplorerWrappers);
             Assert.False(Outlook.Execute("close"));
-            Assert.Empty(ThisAddIn.MMyExplorers);
+            Assert.Empty(ThisAddIn.ExplorerWrappers);
         }
 
         [Fact]
