@@ -58,9 +58,9 @@ namespace NorvoLix
         private const string RegOffice2010Language = @"Software\Microsoft\Office\14.0\Common\LanguageResources";
         private const string RegOffice2007Language = @"Software\Microsoft\Office\12.0\Common\LanguageResources";
 
-        private const string RefOffice2016Click2RunLanguage = @"Software\Microsoft\Office\16.0\Common\InstallRoot\Virtual";
-        private const string RefOffice2013Click2RunLanguage = @"Software\Microsoft\Office\15.0\Common\InstallRoot\Virtual";
-        private const string RefOffice2010Click2RunLanguage = @"Software\Microsoft\Office\14.0\Common\InstallRoot\Virtual";
+        private const string RegOffice2016Click2RunLanguage = @"Software\Microsoft\Office\16.0\Common\InstallRoot\Virtual";
+        private const string RegOffice2013Click2RunLanguage = @"Software\Microsoft\Office\15.0\Common\InstallRoot\Virtual";
+        private const string RegOffice2010Click2RunLanguage = @"Software\Microsoft\Office\14.0\Common\InstallRoot\Virtual";
 
         #endregion
 
@@ -325,7 +325,7 @@ namespace NorvoLix
             // 2013 and 2010 are tried in the 32-bit view and then the 64-bit view, and 2007 last.
             // Click-to-Run installs are checked only after all of these.
             RegistryKey officeInfo = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-            RegistryKey officeSubInfo = officeInfo.OpenSubKey(@"Software\Microsoft\Office\16.0\Outlook");
+            RegistryKey officeSubInfo = officeInfo.OpenSubKey(RegOffice2016);
             if (officeSubInfo != null)
             {
                 langKeyLocation = RegOffice2016Language;
@@ -337,7 +337,7 @@ namespace NorvoLix
             // one found.
             if (officeSubInfo == null)
             {
-                officeSubInfo = officeInfo64.OpenSubKey(@"Software\Microsoft\Office\16.0\Outlook");
+                officeSubInfo = officeInfo64.OpenSubKey(RegOffice2016);
                 if (officeSubInfo != null)
                 {
                     langKeyLocation = RegOffice2016Language;
@@ -392,28 +392,28 @@ namespace NorvoLix
                         else
                         {
                             //Check the Outlook 2016 Click-To-Run install
-                            officeSubInfo = Registry.LocalMachine.OpenSubKey(RefOffice2016Click2RunLanguage);
+                            officeSubInfo = Registry.LocalMachine.OpenSubKey(RegOffice2016Click2RunLanguage);
                             if (officeSubInfo != null)
                             {
-                                langKeyLocation = @"Software\Microsoft\Office\16.0\Common\InstallRoot\Virtual" + @"\Virtual" + @"Outlook";
+                                langKeyLocation = RegOffice2016Click2RunLanguage + @"\VirtualOutlook";
                                 version = OutlookVersion.Outlook2016Click2Run;
                             }
                             else
                             {
                                 //Check the Outlook 2013 Click-To-Run install
-                                officeSubInfo = Registry.LocalMachine.OpenSubKey(RefOffice2013Click2RunLanguage);
+                                officeSubInfo = Registry.LocalMachine.OpenSubKey(RegOffice2013Click2RunLanguage);
                                 if (officeSubInfo != null)
                                 {
-                                    langKeyLocation = @"Software\Microsoft\Office\15.0\Common\InstallRoot\Virtual" + @"\Virtual" + @"Outlook";
+                                    langKeyLocation = RegOffice2013Click2RunLanguage + @"\VirtualOutlook";
                                     version = OutlookVersion.Outlook2013Click2Run;
                                 }
                                 else
                                 {
                                     //Check the Outlook 2010 Click-To-Run install
-                                    officeSubInfo = Registry.LocalMachine.OpenSubKey(RefOffice2010Click2RunLanguage);
+                                    officeSubInfo = Registry.LocalMachine.OpenSubKey(RegOffice2010Click2RunLanguage);
                                     if (officeSubInfo != null)
                                     {
-                                        langKeyLocation = @"Software\Microsoft\Office\14.0\Common\InstallRoot\Virtual" + @"\Virtual" + @"Outlook";
+                                        langKeyLocation = RegOffice2010Click2RunLanguage + @"\VirtualOutlook";
                                         version = OutlookVersion.Outlook2010Click2Run;
                                     }
                                     else
@@ -455,14 +455,14 @@ namespace NorvoLix
             // than an LCID. A name that cannot be read or is unknown leaves 1033.
             if (version == OutlookVersion.Outlook2010Click2Run || version == OutlookVersion.Outlook2013Click2Run)
             {
-                object clicToRunUiCult = Registry.GetValue(@"HKEY_CURRENT_USER\" + langKeyLocation, "UILanguage", null);
-                string clicToRunUiCultStr = "en-us";
+                object clickToRunUiLanguage = Registry.GetValue(@"HKEY_CURRENT_USER\" + langKeyLocation, "UILanguage", null);
+                string clickToRunUiLanguageName = "en-us";
                 try
                 {
-                    if (clicToRunUiCult != null)
-                        clicToRunUiCultStr = (string)clicToRunUiCult;
+                    if (clickToRunUiLanguage != null)
+                        clickToRunUiLanguageName = (string)clickToRunUiLanguage;
                     
-                    CultureInfo clickToRunCulture = CultureInfo.GetCultureInfo(clicToRunUiCultStr);
+                    CultureInfo clickToRunCulture = CultureInfo.GetCultureInfo(clickToRunUiLanguageName);
                     lcid = clickToRunCulture.LCID;
 
                 }
@@ -475,11 +475,11 @@ namespace NorvoLix
             {
                 try
                 {
-                    using (var officeSubInfo1 = Registry.CurrentUser.OpenSubKey(langKeyLocation))
+                    using (var languageKey = Registry.CurrentUser.OpenSubKey(langKeyLocation))
                     {
-                        if (officeSubInfo1 != null)
+                        if (languageKey != null)
                         {
-                            var uilang = officeSubInfo1.GetValue("UILanguage");
+                            var uilang = languageKey.GetValue("UILanguage");
                             if (uilang != null)
                             {
                                 // UILanguage is expected to be a DWORD LCID. Any other type throws
@@ -725,8 +725,7 @@ namespace NorvoLix
             // means delete.
             get
             {
-                var spamAction = GetChecked("spamaction");
-                return spamAction ? true : false;
+                return GetChecked("spamaction");
             }
             set
             {
@@ -908,8 +907,7 @@ namespace NorvoLix
         {
             get
             {
-                var defaultSpamAction = GetChecked("spamaction", true);
-                return defaultSpamAction ? true : false;
+                return GetChecked("spamaction", true);
             }
         }
 
