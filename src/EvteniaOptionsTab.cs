@@ -178,8 +178,8 @@ namespace NorvoLix
                     // null. Dirty then still records changes, but Outlook is never notified.
                     string strFullName = typeof(Form).Assembly.FullName;
                     Type t = Type.GetType(Assembly.CreateQualifiedName(strFullName, "System.Windows.Forms.UnsafeNativeMethods")).GetNestedType("IOleObject");
-                    MethodInfo retval = t.GetMethod("GetClientSite");
-                    m_PPSite = (Microsoft.Office.Interop.Outlook.PropertyPageSite)retval.Invoke(this, null);
+                    MethodInfo getClientSite = t.GetMethod("GetClientSite");
+                    m_PPSite = (Microsoft.Office.Interop.Outlook.PropertyPageSite)getClientSite.Invoke(this, null);
                 }
                 catch (Exception)
                 {
@@ -202,25 +202,25 @@ namespace NorvoLix
                 rbSpamActionDelete.Checked = EvteniaConfig.DeleteSpam;
 
                 // selecting the current language in the Language list box
-                string curlangauge = EvteniaConfig.AddinLanguage;
+                string currentLanguage = EvteniaConfig.AddinLanguage;
                 // The comparison ignores case, so "EN-US" selects English. An unlisted code leaves
                 // no item selected. Setting SelectedItem raises SelectedIndexChanged, which sets
                 // Dirty without comparing.
-                if (curlangauge.Equals("en-us", StringComparison.CurrentCultureIgnoreCase))
+                if (currentLanguage.Equals("en-us", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "English";
-                else if (curlangauge.Equals("fr-fr", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("fr-fr", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "Français";
-                else if (curlangauge.Equals("de-de", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("de-de", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "Deutsch";
-                else if (curlangauge.Equals("es-es", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("es-es", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "Español";
-                else if (curlangauge.Equals("zh-cn", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("zh-cn", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "简体中文";
-                else if (curlangauge.Equals("zh-tw", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("zh-tw", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "繁體中文";
-                else if (curlangauge.Equals("ja-jp", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("ja-jp", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "日本語";
-                else if (curlangauge.Equals("it-it", StringComparison.CurrentCultureIgnoreCase))
+                else if (currentLanguage.Equals("it-it", StringComparison.CurrentCultureIgnoreCase))
                     LanguageListBox.SelectedItem = "Italiano";
 
                 m_Folder = Globals.ThisAddIn.MoveToFolderObject;
