@@ -67,8 +67,7 @@ namespace NorvoLix.Install
             {
                 // Outlook is detected through its COM ProgID, so the check succeeds only if the
                 // Outlook.Application class is registered.
-                bool outlookInstalled = CheckOutlookInstalled();
-                if (!outlookInstalled)
+                if (!CheckOutlookInstalled())
                 {
                     throw new InstallException("Outlook Not Installed");
                 }
@@ -299,7 +298,7 @@ namespace NorvoLix.Install
             {
                 // A missing DEFAULTLANGUAGE parameter shows up as null and is handled by the check
                 // below.
-                propDefaultLanguage = this.Context.Parameters["DEFAULTLANGUAGE"]; ;
+                propDefaultLanguage = this.Context.Parameters["DEFAULTLANGUAGE"];
             }
             catch (Exception)
             {
@@ -485,9 +484,7 @@ namespace NorvoLix.Install
             {
                 // The LCID from Outlook is turned into a culture name, for example 1036 gives
                 // "fr-FR".
-                CultureInfo currentcultureInfo = CultureInfo.GetCultureInfo(outlooklocale);
-                String result = currentcultureInfo.Name;
-                Key.SetValue("Language", result, RegistryValueKind.String);
+                Key.SetValue("Language", CultureInfo.GetCultureInfo(outlooklocale).Name, RegistryValueKind.String);
             }
             Key.Close();
             // version is filled by GetOfficeLanguage even when the locale is 0, so this step still
